@@ -254,9 +254,9 @@ namespace BelviVan
                     if (transG.HasStarted())
                     {
                         transG.Commit();
-                        // DialogResult false makes the command return Failed, and its group is
-                        // then rolled back without being assimilated.
-                        DialogResult = false;
+                        // DialogResult true makes the command assimilate its group and return
+                        // Succeeded.
+                        DialogResult = true;
                         System.Windows.Forms.MessageBox.Show("PROGRESS COMPLETE :)");
                         if (OpenFile.IsChecked == true)
                         {
