@@ -64,7 +64,12 @@ namespace BelviVan
 
                     foreach (object o in sheetSet)
                     {
-                        sortedSheets.Add(o as ViewSheet);
+                        // Plain views in the set have no sheet number or slot, so only sheets are
+                        // laid out.
+                        if (o is ViewSheet)
+                        {
+                            sortedSheets.Add(o as ViewSheet);
+                        }
                     }
                     // Ordinal compare gives a stable left-to-right order by sheet number, e.g.
                     // "A10" comes before "A2".
@@ -81,7 +86,7 @@ namespace BelviVan
                     // type is missing.
                     var templateNoteType = textNoteTypes.FirstOrDefault();
                     var titleBlock = _viewModel.titleblockList[_viewModel.TitleBlock.IndexOf(_viewModel.SelectedTB)];
-                    var setting = _viewModel.exportDWGoptions[_viewModel.SettingList.IndexOf(_viewModel.SelectedSL)];
+                    var setting = _viewModel.exportDWGoptions.ElementAtOrDefault(_viewModel.SettingList.IndexOf(_viewModel.SelectedSL));
                     System.Collections.Generic.List<ElementId> viewRef = null;
                     try
                     {
@@ -91,6 +96,7 @@ namespace BelviVan
                     {
                         System.Windows.Forms.MessageBox.Show("There are no view in sheets!");
                         DialogResult = false;
+                        return;
                     }
                     // Progress counts placed views, not sheets; schedules do not advance it.
                     ProgressWindow.Maximum = viewRef.Count;
@@ -145,12 +151,18 @@ namespace BelviVan
                                     _viewModel.Percent = (value2 / ProgressWindow.Maximum) * 100;
                                     Autodesk.Revit.DB.View view = _viewModel.Doc.GetElement(id) as Autodesk.Revit.DB.View;
                                     Autodesk.Revit.DB.View newView = null;
-                                    // 3D copies get the slot number appended, others get "*", so
-                                    // copies do not collide with their source names.
-                                    if (view.ViewType == ViewType.ThreeD)
+                                    // 3D copies get the slot number appended, other copies get "*",
+                                    // so copies do not collide with their source names.
+                                    if (view.ViewType == ViewType.Legend)
                                     {
-                                        // Duplicated because a view other than a schedule can sit
-                                        // on only one sheet, and the source view is already
+                                        // A legend can sit on many sheets, so it is placed itself
+                                        // and no copy takes a name that the next slot would repeat.
+                                        newView = view;
+                                    }
+                                    else if (view.ViewType == ViewType.ThreeD)
+                                    {
+                                        // Duplicated because a view other than a schedule or legend
+                                        // can sit on only one sheet, and the source view is already
                                         // placed.
                                         ElementId copyViewId = view.Duplicate(ViewDuplicateOption.WithDetailing);
                                         newView = _viewModel.Doc.GetElement(copyViewId) as Autodesk.Revit.DB.View;
@@ -179,9 +191,9 @@ namespace BelviVan
                                             var bbnc = (bbn.Max + bbn.Min) / 2;
                                             var n = bboc.X - bbnc.X + paperSizeX * (x - 1);
                                             ElementTransformUtils.MoveElement(_viewModel.Doc, copyViewPort.Id, new XYZ(n, bboc.Y - bbnc.Y, 0));
-                                            // Sets the detail number parameter on the viewport
-                                            // type to 0.
-                                            _viewModel.Doc.GetElement(copyViewPort.GetTypeId()).get_Parameter(BuiltInParameter.VIEWPORT_DETAIL_NUMBER).Set(0);
+                                            // Sets the detail number parameter, an instance
+                                            // parameter of the viewport, to 0.
+                                            copyViewPort.get_Parameter(BuiltInParameter.VIEWPORT_DETAIL_NUMBER).Set(0);
                                             SetVituarlViewPortName setVituarlViewPortName = new SetVituarlViewPortName();
                                             // The returned point is where a view title note is
                                             // placed.
@@ -275,6 +287,11 @@ namespace BelviVan
             }
             catch (Exception ex)
             {
+                // A failed run rolls its group back, so the next OK can start it again.
+                if (transG.HasStarted())
+                {
+                    transG.RollBack();
+                }
                 // Any failure is shown in full instead of being passed up to Revit.
                 System.Windows.Forms.MessageBox.Show(ex.ToString());
             }

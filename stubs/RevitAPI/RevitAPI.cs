@@ -139,9 +139,9 @@ namespace Autodesk.Revit.DB
     }
 
     public enum ACADVersion { R2018 }
-    public enum BuiltInCategory { OST_TitleBlocks, OST_Viewports }
+    public enum BuiltInCategory { OST_TitleBlocks }
     public enum BuiltInParameter { TEXT_SIZE, TEXT_BACKGROUND, TEXT_BOX_VISIBILITY, TEXT_TAB_SIZE, VIEWPORT_DETAIL_NUMBER }
-    public enum ViewType { Undefined, FloorPlan, ThreeD }
+    public enum ViewType { Undefined, FloorPlan, ThreeD, Legend }
     public enum ViewDuplicateOption { WithDetailing }
 
     public class Element
@@ -149,7 +149,6 @@ namespace Autodesk.Revit.DB
         internal Dictionary<BuiltInParameter, object> Values = new Dictionary<BuiltInParameter, object>();
         internal BuiltInCategory? Category;
         internal BoundingBoxXYZ Box;
-        internal ElementId TypeId;
         internal Document Document;
 
         internal Element(Document document)
@@ -170,11 +169,6 @@ namespace Autodesk.Revit.DB
         public BoundingBoxXYZ get_BoundingBox(View view)
         {
             return Box;
-        }
-
-        public ElementId GetTypeId()
-        {
-            return TypeId;
         }
 
         /// <summary>Adds a copy with its own id and parameter values to the document.</summary>
@@ -239,7 +233,6 @@ namespace Autodesk.Revit.DB
         internal FamilyInstance(Document document, FamilySymbol symbol, XYZ location, View view) : base(document)
         {
             Category = symbol.Category;
-            TypeId = symbol.Id;
             OwnerViewId = view.Id;
             Box = BoundingBoxXYZ.Around(location, 0, 0);
         }
@@ -266,8 +259,7 @@ namespace Autodesk.Revit.DB
             {
                 OwnerViewId = viewId,
                 Box = BoundingBoxXYZ.Around(position, 0, 0),
-                Text = text,
-                TypeId = typeId
+                Text = text
             };
         }
     }
@@ -388,18 +380,15 @@ namespace Autodesk.Revit.DB
             return new Outline(Box.Min);
         }
 
-        /// <summary>Places the view on the sheet centred on the point; all viewports share one viewport type.</summary>
+        /// <summary>Places the view on the sheet centred on the point.</summary>
         public static Viewport Create(Document document, ElementId viewSheetId, ElementId viewId, XYZ point)
         {
             var view = (View)document.GetElement(viewId);
-            var type = document.Elements.OfType<ElementType>().FirstOrDefault(t => t.Category == BuiltInCategory.OST_Viewports)
-                ?? new ElementType(document, "Viewport") { Category = BuiltInCategory.OST_Viewports };
             return new Viewport(document)
             {
                 SheetId = viewSheetId,
                 ViewId = viewId,
                 OwnerViewId = viewSheetId,
-                TypeId = type.Id,
                 Box = BoundingBoxXYZ.Around(point, view.Width, view.Height)
             };
         }
@@ -489,6 +478,11 @@ namespace Autodesk.Revit.DB
         }
 
         public void Commit()
+        {
+            started = false;
+        }
+
+        public void RollBack()
         {
             started = false;
         }
