@@ -1,10 +1,5 @@
 using Autodesk.Revit.DB;
-using Ookii.Dialogs.Wpf;
-using Sketchlane = Autodesk.Revit.DB.SketchPlane;
 using System.Collections.Generic;
-using Autodesk.Revit.DB.Mechanical;
-using System.Runtime.Remoting.Messaging;
-using Autodesk.Revit.UI;
 
 namespace BelviVan
 {

@@ -1,25 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
-using System.Runtime.Remoting.Messaging;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Interop;
-using System.Windows.Media.Animation;
-using Autodesk.Revit.ApplicationServices;
-using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Selection;
-using Ookii.Dialogs.Wpf;
-using pm = Autodesk.Revit.UI.Selection.PickBoxStyle;
-using tt = System.Windows;
-using win = System.Windows.Controls;
-using filter = Autodesk.Revit.DB.ElementId;
-using PB = System.Windows.Controls.ProgressBar;
-using Outline = Autodesk.Revit.DB.Outline;
 namespace BelviVan
 {
     public class VellaTroViewModel : ViewModelBase

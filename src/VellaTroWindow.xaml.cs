@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI;
 using Ookii.Dialogs.Wpf;
 using System;
 using System.Diagnostics;

@@ -515,13 +515,6 @@ namespace Autodesk.Revit.DB
     }
 }
 
-namespace Autodesk.Revit.DB.Mechanical
-{
-    public class Duct
-    {
-    }
-}
-
 namespace Autodesk.Revit.Creation
 {
     public class Document
@@ -537,20 +530,6 @@ namespace Autodesk.Revit.Creation
         {
             return new DB.FamilyInstance(document, symbol, location, specView);
         }
-    }
-}
-
-namespace Autodesk.Revit.ApplicationServices
-{
-    public class Application
-    {
-    }
-}
-
-namespace Autodesk.Revit.Exceptions
-{
-    public class ArgumentsInconsistentException : Exception
-    {
     }
 }
 
@@ -604,9 +583,4 @@ namespace Autodesk.Revit.UI
 
         public DB.Document Document { get; }
     }
-}
-
-namespace Autodesk.Revit.UI.Selection
-{
-    public enum PickBoxStyle { }
 }
