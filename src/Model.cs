@@ -57,9 +57,9 @@ namespace BelviVan
     /// This section defines the minimum point of a viewport's box outline
     /// </summary>
     /// <returns>minimum point of the viewport's box outline with Z set to 0</returns>
-    public class SetVituarlViewPortName
+    public class ViewPortNamePoint
     {
-        public XYZ VituarlViewPortName(Viewport viewPort)
+        public XYZ NamePoint(Viewport viewPort)
         {
             // Z is dropped so the point lies in the sheet plane; for example (1.2, 0.8, 0.5)
             // becomes (1.2, 0.8, 0).

@@ -193,10 +193,9 @@ namespace BelviVan
                                             // Sets the detail number parameter, an instance
                                             // parameter of the viewport, to 0.
                                             copyViewPort.get_Parameter(BuiltInParameter.VIEWPORT_DETAIL_NUMBER).Set(0);
-                                            SetVituarlViewPortName setVituarlViewPortName = new SetVituarlViewPortName();
                                             // The returned point is where a view title note is
                                             // placed.
-                                            copyViewPos = setVituarlViewPortName.VituarlViewPortName(copyViewPort);
+                                            copyViewPos = new ViewPortNamePoint().NamePoint(copyViewPort);
                                         }
                                     }
                                     // 3D views get no title note.

@@ -44,7 +44,7 @@ namespace VellaTro.Tests
             var view = new View(doc, "Plan", ViewType.FloorPlan, 1, 0.5);
             var viewport = Viewport.Create(doc, NewSheet().Id, view.Id, new XYZ(2, 1, 0.5));
 
-            var point = new SetVituarlViewPortName().VituarlViewPortName(viewport);
+            var point = new ViewPortNamePoint().NamePoint(viewport);
 
             Assert.Equal((1.5, 0.75, 0.0), (point.X, point.Y, point.Z));
         }
