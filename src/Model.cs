@@ -11,9 +11,9 @@ namespace BelviVan
     {
         /// <summary>
         /// The export runs inside the constructor, so creating the object performs it. Each call
-        /// exports exactly one view or sheet as dwgname into the folder pathx.
+        /// exports exactly one view or sheet as dwgname into folder.
         /// </summary>
-        public ExportDWGoption(Document Doc, ElementId viewsheet, string pathx, string dwgname)
+        public ExportDWGoption(Document Doc, ElementId viewsheet, string folder, string dwgname)
         {
 
             // The options are fixed: views merged into one file, AutoCAD 2018 format, and
@@ -27,9 +27,8 @@ namespace BelviVan
             };
 
             ICollection<ElementId> views = new List<ElementId>();
-            ElementId id = viewsheet;
-            views.Add(id);
-            Doc.Export(pathx, dwgname, views, DwgOption);
+            views.Add(viewsheet);
+            Doc.Export(folder, dwgname, views, DwgOption);
 
         }
 
@@ -40,15 +39,14 @@ namespace BelviVan
 
     public class DWGexportSetting
     {
-        public DWGexportSetting(ExportDWGSettings settings, Document Doc, ElementId viewsheet, string pathx, string dwgname)
+        public DWGexportSetting(ExportDWGSettings settings, Document Doc, ElementId viewsheet, string folder, string dwgname)
         {
             // This is the same single-element export as the quick path, but every option comes
             // from the saved setting instead.
             DWGExportOptions DwgOption = settings.GetDWGExportOptions();
             ICollection<ElementId> views = new List<ElementId>();
-            ElementId id = viewsheet;
-            views.Add(id);
-            Doc.Export(pathx, dwgname, views, DwgOption);
+            views.Add(viewsheet);
+            Doc.Export(folder, dwgname, views, DwgOption);
 
         }
 

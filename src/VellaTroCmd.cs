@@ -20,14 +20,14 @@ namespace BelviVan
             using (TransactionGroup transG = new TransactionGroup(uidoc.Document))
             {
                 transG.Start("VellaTroTransGr");
-                var v = new VellaTroViewModel(uidoc);
+                var viewModel = new VellaTroViewModel(uidoc);
                 // With no sheet sets there is nothing to pick from, so the dialog is never shown.
-                if (v.viewSheetSets.Count == 0)
+                if (viewModel.viewSheetSets.Count == 0)
                 {
                     System.Windows.Forms.MessageBox.Show("Please create at least 1 Sheet Set \n File -> Print to Create new Sheet Set");
                     return Autodesk.Revit.UI.Result.Failed;
                 }
-                var window = new VellaTroWindow(v);
+                var window = new VellaTroWindow(viewModel);
 
                 if (window.ShowDialog() == false)
                 {
