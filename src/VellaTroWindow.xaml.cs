@@ -74,7 +74,7 @@ namespace BelviVan
                     // "A10" comes before "A2".
                     sortedSheets.Sort((v1, v2) => string.CompareOrdinal(v1.SheetNumber, v2.SheetNumber));
 
-                    var viewport = new FilteredElementCollector(_viewModel.Doc)
+                    var viewports = new FilteredElementCollector(_viewModel.Doc)
                        .OfClass(typeof(Viewport)).Cast<Viewport>().ToList();
                     var textNoteTypes = new FilteredElementCollector(_viewModel.Doc)
                         .OfClass(typeof(TextNoteType)).Cast<TextNoteType>().ToList();
@@ -102,7 +102,7 @@ namespace BelviVan
 
                     transG.Start("Run Process");
                     double x = 0;
-                    double value2 = 0;
+                    double progressValue = 0;
                     ViewSheet titleSheet;
                     using (Autodesk.Revit.DB.Transaction trans = new Transaction(_viewModel.Doc))
                     {
@@ -143,11 +143,11 @@ namespace BelviVan
                                 }
                                 foreach (ElementId id in s.GetAllPlacedViews())
                                 {
-                                    value2 += 1;
+                                    progressValue += 1;
                                     // Background priority lets the bar repaint while the loop runs
                                     // on the UI thread.
-                                    ProgressWindow.Dispatcher.Invoke(() => ProgressWindow.Value = value2, DispatcherPriority.Background);
-                                    _viewModel.Percent = (value2 / ProgressWindow.Maximum) * 100;
+                                    ProgressWindow.Dispatcher.Invoke(() => ProgressWindow.Value = progressValue, DispatcherPriority.Background);
+                                    _viewModel.Percent = (progressValue / ProgressWindow.Maximum) * 100;
                                     Autodesk.Revit.DB.View view = _viewModel.Doc.GetElement(id) as Autodesk.Revit.DB.View;
                                     Autodesk.Revit.DB.View newView = null;
                                     // 3D copies get the slot number appended, other copies get "*",
@@ -174,7 +174,7 @@ namespace BelviVan
                                         newView.Name = view.Name + "*";
                                     }
                                     XYZ copyViewPos = null;
-                                    foreach (Viewport c in viewport)
+                                    foreach (Viewport c in viewports)
                                     {
                                         // Matches the viewport for this view on this source sheet
                                         // to learn where it was placed.
@@ -218,16 +218,16 @@ namespace BelviVan
                                         if (!ss.IsTitleblockRevisionSchedule)
                                         {
                                             var vs = new FilteredElementCollector(_viewModel.Doc).OfClass(typeof(ViewSchedule));
-                                            foreach (ViewSchedule vlp in vs)
+                                            foreach (ViewSchedule schedule in vs)
                                             {
-                                                if (ss.ScheduleId == vlp.Id)
+                                                if (ss.ScheduleId == schedule.Id)
                                                 {
                                                     // Centres are aligned as for viewports, since a
                                                     // schedule instance is also created at the origin
                                                     // and then moved.
                                                     var bbo = ss.get_BoundingBox(s);
                                                     var center = (bbo.Max + bbo.Min) / 2;
-                                                    var ssc = ScheduleSheetInstance.Create(_viewModel.Doc, titleSheet.Id, vlp.Id, XYZ.Zero);
+                                                    var ssc = ScheduleSheetInstance.Create(_viewModel.Doc, titleSheet.Id, schedule.Id, XYZ.Zero);
                                                     var bbn = ssc.get_BoundingBox(titleSheet);
                                                     var centern = (bbn.Max + bbn.Min) / 2;
                                                     var n = center.X - centern.X + paperSizeX * (x - 1);
@@ -249,13 +249,13 @@ namespace BelviVan
                     using (Transaction newTrans = new Transaction(_viewModel.Doc))
                     {
                         newTrans.Start("Exporting");
-                        if (this._viewModel.QuickOption)
+                        if (_viewModel.QuickOption)
                         {
-                            ExportDWGoption eDo = new ExportDWGoption(_viewModel.Doc, titleSheet.Id, _viewModel.Pathx, _viewModel.DwgName);
+                            new ExportDWGoption(_viewModel.Doc, titleSheet.Id, _viewModel.Pathx, _viewModel.DwgName);
                         }
                         else
                         {
-                            DWGexportSetting dexs = new DWGexportSetting(setting, _viewModel.Doc, titleSheet.Id, _viewModel.Pathx, _viewModel.DwgName);
+                            new DWGexportSetting(setting, _viewModel.Doc, titleSheet.Id, _viewModel.Pathx, _viewModel.DwgName);
                         }
                         newTrans.Commit();
                     }
@@ -306,10 +306,10 @@ namespace BelviVan
         private void btnBr_Click(object sender, RoutedEventArgs e)
         {
             // This dialog gives the modern folder picker instead of the older tree dialog.
-            VistaFolderBrowserDialog openFileDialog = new VistaFolderBrowserDialog();
-            if (openFileDialog.ShowDialog(this) == true)
+            VistaFolderBrowserDialog folderDialog = new VistaFolderBrowserDialog();
+            if (folderDialog.ShowDialog(this) == true)
             {
-                _viewModel.Pathx = openFileDialog.SelectedPath;
+                _viewModel.Pathx = folderDialog.SelectedPath;
             }
         }
     }
